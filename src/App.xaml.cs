@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace DocSort
+{
+    public partial class App : Application
+    {
+    }
+}
