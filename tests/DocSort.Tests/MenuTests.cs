@@ -1,0 +1,66 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using DocSort.Models;
+using DocSort.ViewModels;
+using Xunit;
+
+namespace DocSort.Tests
+{
+    public class MenuTests
+    {
+        static Category NewCategory(string title, params string[] formats)
+        {
+            Category category = new Category { Title = title };
+            foreach (string format in formats)
+                category.Formats.Add(new Format { Title = format });
+            return category;
+        }
+
+        static MainViewModel NewViewModel(params Category[] categories)
+        {
+            return new MainViewModel { Categories = new ObservableCollection<Category>(categories) };
+        }
+
+        [Fact]
+        public void CommandsEditTheMenuAfterTheSelectedItem()
+        {
+            MainViewModel vm = NewViewModel(NewCategory("Текст", "txt", "doc"), NewCategory("Фото", "jpg"));
+            vm.SelectedCategory = 0;
+
+            vm.AddCategoryCommand.Execute(null);
+            Assert.Equal(new[] { "Текст", "", "Фото" }, vm.Categories.Select(c => c.Title));
+            Assert.Equal(new[] { "" }, Category.GetFormats(vm.Categories[1].Formats));
+
+            vm.Categories[0].SelectedFormat = 0;
+            vm.AddFormatCommand.Execute(null);
+            Assert.Equal(new[] { "txt", "", "doc" }, Category.GetFormats(vm.Categories[0].Formats));
+
+            vm.Categories[0].SelectedFormat = 2;
+            vm.DelFormatCommand.Execute(null);
+            Assert.Equal(new[] { "txt", "" }, Category.GetFormats(vm.Categories[0].Formats));
+
+            vm.SelectedCategory = 1;
+            vm.DelCategoryCommand.Execute(null);
+            Assert.Equal(new[] { "Текст", "Фото" }, vm.Categories.Select(c => c.Title));
+        }
+
+        [Fact]
+        public void IndexOutOfRangeChangesNothing()
+        {
+            MainViewModel vm = NewViewModel(NewCategory("Текст", "txt", "doc"), NewCategory("Фото", "jpg"));
+            vm.SelectedCategory = -1;
+            vm.AddCategoryCommand.Execute(null);
+            vm.DelCategoryCommand.Execute(null);
+            Assert.Equal(2, vm.Categories.Count);
+
+            MainModel model = new MainModel { Categories = vm.Categories };
+            model.AddCategory(2);
+            model.RemoveCategory(2);
+            model.AddFormat(0, 2);
+            model.RemoveFormat(0, -1);
+            model.AddFormat(2, 0);
+            Assert.Equal(2, vm.Categories.Count);
+            Assert.Equal(new[] { "txt", "doc" }, Category.GetFormats(vm.Categories[0].Formats));
+        }
+    }
+}
