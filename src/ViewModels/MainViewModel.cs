@@ -76,7 +76,17 @@ namespace DocSort.ViewModels
                 // Writes straight into the model's field so the view and the model share one
                 // collection.
                 SetProperty(ref Model.Categories, value, () => Categories);
+                RaiseMenuCanExecuteChanged();
             }
+        }
+
+        /// <summary>
+        /// Обновляет доступность кнопок, проверки которых читают меню и выбранную категорию.
+        /// </summary>
+        void RaiseMenuCanExecuteChanged()
+        {
+            DelFormatCommand.RaiseCanExecuteChanged();
+            DelCategoryCommand.RaiseCanExecuteChanged();
         }
         #endregion
 
@@ -92,6 +102,7 @@ namespace DocSort.ViewModels
                         // Relies on SelectedCategory being a valid index; this command has no
                         // availability check.
                         Model.AddFormat(SelectedCategory, Categories[SelectedCategory].SelectedFormat);
+                        RaiseMenuCanExecuteChanged();
                     }));
             }
         }
@@ -104,6 +115,7 @@ namespace DocSort.ViewModels
                     (delFormatCommand = new DelegateCommand(() =>
                     {
                         Model.RemoveFormat(SelectedCategory, Categories[SelectedCategory].SelectedFormat);
+                        RaiseMenuCanExecuteChanged();
                     }, () => {
                         // A value of -1 means nothing is selected in the combo box.
                         if (SelectedCategory > -1)
@@ -132,6 +144,7 @@ namespace DocSort.ViewModels
             set
             {
                 SetProperty(ref selectedCategory, value, () => SelectedCategory);
+                RaiseMenuCanExecuteChanged();
             }
         }
         #endregion
@@ -146,6 +159,7 @@ namespace DocSort.ViewModels
                     (addCategoryCommand = new DelegateCommand(() =>
                     {
                         Model.AddCategory(SelectedCategory);
+                        RaiseMenuCanExecuteChanged();
                     }));
             }
         }
@@ -158,6 +172,7 @@ namespace DocSort.ViewModels
                     (delCategoryCommand = new DelegateCommand(() =>
                     {
                         Model.RemoveCategory(SelectedCategory);
+                        RaiseMenuCanExecuteChanged();
                     }, () => {
                         // At least one category must remain.
                         if (Categories.Count > 1)

@@ -62,5 +62,38 @@ namespace DocSort.Tests
             Assert.Equal(2, vm.Categories.Count);
             Assert.Equal(new[] { "txt", "doc" }, Category.GetFormats(vm.Categories[0].Formats));
         }
+
+        [Fact]
+        public void DeleteButtonsFollowTheMenu()
+        {
+            MainViewModel vm = NewViewModel(NewCategory("Текст", "txt"));
+            vm.SelectedCategory = 0;
+            bool categoryRaised = false, formatRaised = false;
+            vm.DelCategoryCommand.CanExecuteChanged += (sender, e) => categoryRaised = true;
+            vm.DelFormatCommand.CanExecuteChanged += (sender, e) => formatRaised = true;
+            Assert.False(vm.DelCategoryCommand.CanExecute(null));
+            Assert.False(vm.DelFormatCommand.CanExecute(null));
+
+            vm.AddCategoryCommand.Execute(null);
+            Assert.True(categoryRaised);
+            Assert.True(vm.DelCategoryCommand.CanExecute(null));
+            categoryRaised = false;
+            vm.DelCategoryCommand.Execute(null);
+            Assert.True(categoryRaised);
+            Assert.False(vm.DelCategoryCommand.CanExecute(null));
+
+            vm.AddFormatCommand.Execute(null);
+            Assert.True(formatRaised);
+            Assert.True(vm.DelFormatCommand.CanExecute(null));
+            formatRaised = false;
+            vm.DelFormatCommand.Execute(null);
+            Assert.True(formatRaised);
+            Assert.False(vm.DelFormatCommand.CanExecute(null));
+
+            categoryRaised = false;
+            vm.Categories = new ObservableCollection<Category> { NewCategory("Текст", "txt"), NewCategory("Фото", "jpg") };
+            Assert.True(categoryRaised);
+            Assert.True(vm.DelCategoryCommand.CanExecute(null));
+        }
     }
 }
