@@ -85,6 +85,7 @@ namespace DocSort.ViewModels
         /// </summary>
         void RaiseMenuCanExecuteChanged()
         {
+            AddFormatCommand.RaiseCanExecuteChanged();
             DelFormatCommand.RaiseCanExecuteChanged();
             DelCategoryCommand.RaiseCanExecuteChanged();
         }
@@ -99,11 +100,11 @@ namespace DocSort.ViewModels
                 return addFormatCommand ??
                     (addFormatCommand = new DelegateCommand(() =>
                     {
-                        // Relies on SelectedCategory being a valid index; this command has no
-                        // availability check.
+                        // Available only while a category is selected, so SelectedCategory is a
+                        // valid index here.
                         Model.AddFormat(SelectedCategory, Categories[SelectedCategory].SelectedFormat);
                         RaiseMenuCanExecuteChanged();
-                    }));
+                    }, () => SelectedCategory > -1));
             }
         }
         DelegateCommand delFormatCommand;

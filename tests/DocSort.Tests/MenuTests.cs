@@ -95,5 +95,22 @@ namespace DocSort.Tests
             Assert.True(categoryRaised);
             Assert.True(vm.DelCategoryCommand.CanExecute(null));
         }
+
+        [Fact]
+        public void AddFormatNeedsASelectedCategory()
+        {
+            MainViewModel vm = NewViewModel(NewCategory("Текст", "txt", "doc"), NewCategory("Фото", "jpg"));
+            bool raised = false;
+            vm.AddFormatCommand.CanExecuteChanged += (sender, e) => raised = true;
+
+            vm.SelectedCategory = -1;
+            Assert.True(raised);
+            Assert.False(vm.AddFormatCommand.CanExecute(null));
+
+            vm.SelectedCategory = 1;
+            Assert.True(vm.AddFormatCommand.CanExecute(null));
+            vm.AddFormatCommand.Execute(null);
+            Assert.Equal(new[] { "jpg", "" }, Category.GetFormats(vm.Categories[1].Formats));
+        }
     }
 }
