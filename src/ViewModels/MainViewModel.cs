@@ -379,18 +379,11 @@ namespace DocSort.ViewModels
                         bool filles = true;
                         for (int c = 0; c < Categories.Count; c++)
                         {
-                            // A category with an empty title stops the check at once, so its
-                            // formats are not inspected.
-                            if (string.IsNullOrEmpty(Categories[c].Title))
-                            {
-                                filles = false;
-                                break;
-                            }
                             for (int f = 0; f < Categories[c].Formats.Count; f++)
                             {
                                 // Only a menu of one category with one format, both empty, gets
-                                // this separate message; the empty-title check above ends the loop
-                                // first when the category title is empty.
+                                // this separate message; it is checked before the empty-title
+                                // check below ends the loop.
                                 if (Categories.Count < 2 && Categories[c].Formats.Count < 2 && string.IsNullOrEmpty(Categories[c].Title) && string.IsNullOrEmpty(Categories[c].Formats[f].Title))
                                 {
                                     MessageBoxEx.Show("Меню сортироки не заполнен!", "Ошибка", MessageBoxExButton.Ok, MessageBoxImage.Error);
@@ -401,6 +394,13 @@ namespace DocSort.ViewModels
                                     filles = false;
                                     break;
                                 }
+                            }
+                            // A category with an empty title stops the check, after its formats
+                            // have been inspected.
+                            if (string.IsNullOrEmpty(Categories[c].Title))
+                            {
+                                filles = false;
+                                break;
                             }
                         }
                         if (!filles)
