@@ -23,12 +23,7 @@ namespace DocSort.Tests
 
         static ObservableCollection<Category> Menu()
         {
-            Category text = new Category { Title = "Текст" };
-            text.Formats.Add(new Format { Title = "txt" });
-            text.Formats.Add(new Format { Title = "doc" });
-            Category photo = new Category { Title = "Фото" };
-            photo.Formats.Add(new Format { Title = "jpg" });
-            return new ObservableCollection<Category> { text, photo };
+            return new ObservableCollection<Category> { MenuTests.NewCategory("Текст", "txt", "doc"), MenuTests.NewCategory("Фото", "jpg") };
         }
 
         static void AssertMenu(ObservableCollection<Category> menu)

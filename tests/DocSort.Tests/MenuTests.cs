@@ -8,7 +8,7 @@ namespace DocSort.Tests
 {
     public class MenuTests
     {
-        static Category NewCategory(string title, params string[] formats)
+        internal static Category NewCategory(string title, params string[] formats)
         {
             Category category = new Category { Title = title };
             foreach (string format in formats)
