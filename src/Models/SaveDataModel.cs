@@ -15,10 +15,8 @@ namespace DocSort.Models
             try
             {
                 XmlSerializer formatter = new XmlSerializer(typeof(T));
-                FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.None);
-                T result = (T)formatter.Deserialize(fs);
-                fs.Close();
-                return result;
+                using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.None))
+                    return (T)formatter.Deserialize(fs);
             }
             catch (Exception)
             {
@@ -34,9 +32,8 @@ namespace DocSort.Models
         {
             XmlSerializer formatter = new XmlSerializer(typeof(T));
 
-            FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None);
-            formatter.Serialize(fs, Data);
-            fs.Close();
+            using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None))
+                formatter.Serialize(fs, Data);
         }
     }
 }

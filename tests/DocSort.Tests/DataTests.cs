@@ -48,8 +48,13 @@ namespace DocSort.Tests
             SaveDataModel<ObservableCollection<Category>> data = new SaveDataModel<ObservableCollection<Category>>();
             string folder = NewFolder();
             Assert.Null(data.Load(Path.Combine(folder, "missing.dsd")));
-            File.WriteAllText(Path.Combine(folder, "bad.dsd"), "<ArrayOfCategory><Category>");
-            Assert.Null(data.Load(Path.Combine(folder, "bad.dsd")));
+            string bad = Path.Combine(folder, "bad.dsd");
+            File.WriteAllText(bad, "<ArrayOfCategory><Category>");
+            Assert.Null(data.Load(bad));
+
+            // A failed load releases the file, so a corrected menu can be written there at once.
+            data.Save(Menu(), bad);
+            AssertMenu(data.Load(bad));
         }
 
         [Fact]
