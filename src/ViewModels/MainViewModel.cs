@@ -32,8 +32,8 @@ namespace DocSort.ViewModels
                 return hidenOneRunCommand ??
                    (hidenOneRunCommand = new DelegateCommand(() =>
                    {
-                       // Stored in settings but not saved here; it is written to disk only when
-                       // Settings.Default.Save is called.
+                       // Stored in settings but not saved here; it is written to disk by
+                       // SaveStateSettings when the window closes.
                        Settings.Default["OneRun"] = false;
                    }));
             }
@@ -58,7 +58,7 @@ namespace DocSort.ViewModels
                     new Category()
                 };
         }
-        void MenuSave()
+        public void MenuSave()
         {
             DataModel.Save(Categories, Environment.CurrentDirectory + "\\sortdata.dsd");
         }
@@ -509,13 +509,16 @@ namespace DocSort.ViewModels
                         // comparison.
                         if (!isSorting)
                             return;
+                        // A file goes to the first category that lists its format.
                         if (files[file].Format == ft)
                         {
                             PPChangeValue(item.Directory, 1);
                             FileMove(PathFolder, item.Directory, files[file].Name);
+                            goto nextFile;
                         }
                     }
                 }
+            nextFile:;
             }
         }
         /// <summary>
@@ -537,11 +540,26 @@ namespace DocSort.ViewModels
             {
                 if (!isSorting)
                     return;
-                Sorting();
+                try
+                {
+                    Sorting();
+                }
+                catch (Exception e) when (isSorting)
+                {
+                    // A move that fails, e.g. onto a file of the same name, ends the run: the
+                    // error is shown and the panel is closed on the window's thread. A run
+                    // already stopped by Отмена is not reported.
+                    dispatcher.Invoke(() =>
+                    {
+                        MessageBoxEx.Show("Сортировка остановлена: " + e.Message, "Ошибка!", MessageBoxExButton.Ok, MessageBoxImage.Error);
+                        SortStop();
+                    });
+                    return;
+                }
                 // Progress stays 0 only when the folder had no files, so the panel is closed at
-                // once in that case.
+                // once in that case, on the window's thread that owns the bound lists.
                 if (ProgressValue == 0)
-                    SortStop();
+                    dispatcher.Invoke(SortStop);
             });
            
         }
@@ -574,7 +592,7 @@ namespace DocSort.ViewModels
             PathFolder = Settings.Default["SAVEPATH"] as string;
         }
 
-        private void SaveStateSettings()
+        public void SaveStateSettings()
         {
             Settings.Default["SAVEPATH"] = PathFolder;
             Settings.Default.Save();
@@ -587,8 +605,8 @@ namespace DocSort.ViewModels
             MenuLoad();
         }
         /// <summary>
-        /// Saving happens only when the finalizer runs, which the runtime does not promise at
-        /// process exit.
+        /// The window saves through MenuSave and SaveStateSettings when it closes; the finalizer,
+        /// which the runtime does not promise at process exit, saves once more if it runs.
         /// </summary>
         ~MainViewModel()
         {

@@ -73,6 +73,15 @@ namespace DocSort.Views
                 DragMove();
         }
 
+        /// <summary>
+        /// Saves the menu and the chosen folder when the window closes.
+        /// </summary>
+        void Window_Closed(object sender, EventArgs e)
+        {
+            ViewModel.MenuSave();
+            ViewModel.SaveStateSettings();
+        }
+
         void Window_StateChanged(object sender, EventArgs e)
         {
             // A maximize requested by the system is turned into the work-area mode, which keeps
