@@ -376,7 +376,7 @@ namespace DocSort.ViewModels
                             MessageBoxEx.Show("Указанной папки для сортировки не существует!!!", "Ошибка!", MessageBoxExButton.Ok, MessageBoxImage.Error);
                             return;
                         }
-                        bool filles = true;
+                        bool filled = true;
                         for (int c = 0; c < Categories.Count; c++)
                         {
                             for (int f = 0; f < Categories[c].Formats.Count; f++)
@@ -391,7 +391,7 @@ namespace DocSort.ViewModels
                                 }
                                 if (string.IsNullOrEmpty(Categories[c].Formats[f].Title))
                                 {
-                                    filles = false;
+                                    filled = false;
                                     break;
                                 }
                             }
@@ -399,11 +399,11 @@ namespace DocSort.ViewModels
                             // have been inspected.
                             if (string.IsNullOrEmpty(Categories[c].Title))
                             {
-                                filles = false;
+                                filled = false;
                                 break;
                             }
                         }
-                        if (!filles)
+                        if (!filled)
                         {
                             MessageBoxEx.Show("Не все поля заполнены!", "Ошибка", MessageBoxExButton.Ok, MessageBoxImage.Error);
                             return;
@@ -435,14 +435,14 @@ namespace DocSort.ViewModels
             SortDatas = new List<DataSorting>(Categories.Count);
             for (int c = 0; c < Categories.Count; c++)
             {
-                string str = Categories[c].Title;
+                string title = Categories[c].Title;
                 ObservableCollection<Format> formats = Categories[c].Formats;
                 SortDatas.Add(new DataSorting());
                 // Categories with no title or no formats keep an empty entry, so indexes still
                 // match Categories.
-                if (!string.IsNullOrEmpty(str) && formats != null && formats.Count > 0)
+                if (!string.IsNullOrEmpty(title) && formats != null && formats.Count > 0)
                 {
-                    SortDatas[c].Directory = str;
+                    SortDatas[c].Directory = title;
                     SortDatas[c].Formats.AddRange(Category.GetFormats(formats));
                 }
             }
